@@ -27,6 +27,7 @@ namespace ImportTool
 
             frmImport m = new frmImport();
             EventHandler h = new EventHandler(m.frmImport_OnLoad);
+            m.Load += h;
 
             Application.Run((Form)m);
         }
@@ -36,7 +37,7 @@ namespace ImportTool
 
             try
             {
-                XmlTextReader xmlreader = new XmlTextReader(Application.StartupPath.ToString() + FilePath);
+                XmlTextReader xmlreader = new XmlTextReader(File.OpenRead(Application.StartupPath.ToString() + FilePath));
                 xmlreader.WhitespaceHandling = WhitespaceHandling.None;
                 // With no resolver, external DTDs and entities are not fetched while loading.
                 xmlreader.XmlResolver = null;
@@ -74,7 +75,7 @@ namespace ImportTool
                          File.WriteAllText(Application.StartupPath.ToString() + FilePath, XML_TEMPLATE);
                     }
 
-                    XmlTextReader xmlreader = new XmlTextReader(Application.StartupPath.ToString() + FilePath);
+                    XmlTextReader xmlreader = new XmlTextReader(File.OpenRead(Application.StartupPath.ToString() + FilePath));
                     xmlreader.WhitespaceHandling = WhitespaceHandling.None;
                     // With no resolver, external DTDs and entities are not fetched while loading.
                     xmlreader.XmlResolver = null;
