@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using ImportTool;
 using Xunit;
@@ -65,6 +69,99 @@ namespace LogImportTool.Tests
             Assert.Equal(3, parser.Parse(LogName, "All", "anyhost", now.AddHours(-1), now.AddHours(1), 100).Rows.Count);
             Assert.Equal(1, parser.Parse(LogName, "All", "anyhost", now.AddHours(-1), now.AddHours(1), 1).Rows.Count);
             Assert.Equal(0, parser.Parse(LogName, "All", "anyhost", now.AddHours(1), now.AddHours(2), 100).Rows.Count);
+        }
+
+        [Fact]
+        public void ImportCreatesTheTableAndInsertsARowPerEntry()
+        {
+            using (SqlServerStub stub = new SqlServerStub())
+            {
+                Assert.Equal(1, new CImport().Import(Input(stub.ServerName, "All")));
+
+                List<string> messages = new List<string>();
+                using (SqlConnection c = new SqlConnection("Data Source=" + stub.ServerName + ";Initial Catalog=Events;User ID=sa;Password=pw"))
+                {
+                    c.Open();
+                    SqlDataReader r = new SqlCommand("SELECT [ImportedID], [Message] FROM [Imported] ORDER BY [ImportedID]", c).ExecuteReader();
+                    while (r.Read())
+                    {
+                        messages.Add(r.GetInt32(0) + " " + r.GetString(1));
+                    }
+                }
+                Assert.Equal(new[] { "1 disk full", "2 low memory", "3 disk still full" }, messages);
+            }
+        }
+
+        [Fact]
+        public void ImportReturnsZeroWhenNoEntryMatches()
+        {
+            Assert.Equal(0, new CImport().Import(Input("localhost,1", "FailureAudit")));
+        }
+
+        [Fact]
+        public void ImportFailsAndLogsWhenNoServerListens()
+        {
+            File.Delete("log.txt");
+
+            Assert.Equal(-1, new CImport().Import(Input("localhost," + FreePort(), "All")));
+            Assert.Contains("There was a SQL exception", File.ReadAllText("log.txt"));
+        }
+
+        private static int FreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+
+        private static GetUIInput Input(string serverName, string eventType)
+        {
+            GetUIInput t = new GetUIInput();
+            t.LogName = LogName;
+            t.EventType = eventType;
+            t.MachineName = "anyhost";
+            t.FromDate = DateTime.Now.AddHours(-1);
+            t.ToDate = DateTime.Now.AddHours(1);
+            t.MaxEntries = 100;
+            t.ServerName = serverName;
+            t.DbName = "Events";
+            t.TableName = "Imported";
+            t.chkSQLAuth = true;
+            t.UserName = "sa";
+            t.Password = "pw";
+            return t;
+        }
+
+        /// <summary>
+        /// stubs/sqlserver_stub.py on a free loopback port, with a new data folder.
+        /// </summary>
+        private class SqlServerStub : IDisposable
+        {
+            private readonly Process process;
+            public readonly string ServerName;
+
+            public SqlServerStub()
+            {
+                string root = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(root, "stubs", "sqlserver_stub.py")))
+                {
+                    root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+                }
+                int port = FreePort();
+                string data = Path.Combine(Path.GetTempPath(), "LogImportTool.Tests." + Guid.NewGuid());
+                process = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(root, "stubs", "sqlserver_stub.py") + "\" " + port + " \"" + data + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                ServerName = "localhost," + port;
+                // It says it listens once it does.
+                process.StandardOutput.ReadLine();
+            }
+
+            public void Dispose()
+            {
+                process.Kill();
+                process.WaitForExit();
+            }
         }
     }
 }
