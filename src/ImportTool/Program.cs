@@ -35,9 +35,10 @@ namespace ImportTool
         public bool CheckFavourites(string s, string type)
         {
 
+            XmlTextReader xmlreader = null;
             try
             {
-                XmlTextReader xmlreader = new XmlTextReader(File.OpenRead(Application.StartupPath.ToString() + FilePath));
+                xmlreader = new XmlTextReader(File.OpenRead(Application.StartupPath.ToString() + FilePath));
                 xmlreader.WhitespaceHandling = WhitespaceHandling.None;
                 // With no resolver, external DTDs and entities are not fetched while loading.
                 xmlreader.XmlResolver = null;
@@ -58,6 +59,8 @@ namespace ImportTool
             catch
             {
                 // A missing or unreadable list counts as "not added".
+                if (xmlreader != null)
+                    xmlreader.Close();
                 return false;
 
             }
@@ -65,6 +68,7 @@ namespace ImportTool
 
         public bool PopulateCombo(ref ComboBox m, string type)
         {
+               XmlTextReader xmlreader = null;
                try
                {
                     //if the xml file aint found then create a new one and write to it
@@ -75,7 +79,7 @@ namespace ImportTool
                          File.WriteAllText(Application.StartupPath.ToString() + FilePath, XML_TEMPLATE);
                     }
 
-                    XmlTextReader xmlreader = new XmlTextReader(File.OpenRead(Application.StartupPath.ToString() + FilePath));
+                    xmlreader = new XmlTextReader(File.OpenRead(Application.StartupPath.ToString() + FilePath));
                     xmlreader.WhitespaceHandling = WhitespaceHandling.None;
                     // With no resolver, external DTDs and entities are not fetched while loading.
                     xmlreader.XmlResolver = null;
@@ -92,6 +96,8 @@ namespace ImportTool
                }
               catch
               {
+                   if (xmlreader != null)
+                        xmlreader.Close();
                    return false;
       
               }
@@ -312,7 +318,15 @@ namespace ImportTool
                
                 DataTable dt = new DataTable();
                 EventLogParser logParser = new EventLogParser();
-                dt = logParser.Parse(t.LogName, t.EventType, t.MachineName, t.FromDate, t.ToDate, t.MaxEntries);
+                try
+                {
+                    dt = logParser.Parse(t.LogName, t.EventType, t.MachineName, t.FromDate, t.ToDate, t.MaxEntries);
+                }
+                catch (Exception ex)
+                {
+                    writeLog("Failed to read the event log: " + ex.Message);
+                    return -1;
+                }
                 // Returning here happens before any impersonation, so nothing needs undoing.
                 if (dt.Rows.Count == 0)
                 {
@@ -334,6 +348,7 @@ namespace ImportTool
                         {
                             Console.WriteLine("Error impersonating user.");
                             Application.Exit();
+                            return -1;
                         }
 
                     }
@@ -341,6 +356,7 @@ namespace ImportTool
                     {
                         Console.WriteLine("Error impersonating user.");
                         Application.Exit();
+                        return -1;
 
                     }
 
@@ -426,6 +442,7 @@ namespace ImportTool
                                               writeLog("User cancelled");
 
                                               i.Undo();
+                                              sqlConn.Close();
                                               return -1;
                                          }
                                     }
@@ -434,6 +451,7 @@ namespace ImportTool
                                          writeLog("User cancelled");
 
                                          i.Undo();
+                                         sqlConn.Close();
                                          return -1;
                                     }
                                     break;
@@ -444,6 +462,7 @@ namespace ImportTool
                                     writeLog("User cancelled");
 
                                     i.Undo();
+                                    sqlConn.Close();
                                     return -1;
                      }       }
 
@@ -493,6 +512,7 @@ namespace ImportTool
                 {
 
                     i.Undo();
+                    sqlConn.Close();
                     writeLog(ex.Message);
                     return -1;
 
@@ -539,6 +559,7 @@ namespace ImportTool
                     {
                         //failed and no more going further, undo User Impersonate
                         i.Undo();
+                        sqlConn.Close();
                         writeLog("Error inserting row, " + ex.Message + ": " + tmpStr);
                         return -1;
                     }
@@ -546,6 +567,8 @@ namespace ImportTool
              
                Int32 i4 = dt.Rows.Count;
 
+               i.Undo();
+               sqlConn.Close();
                return 1;
 
         }

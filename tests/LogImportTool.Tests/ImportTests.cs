@@ -107,6 +107,30 @@ namespace LogImportTool.Tests
             Assert.Contains("There was a SQL exception", File.ReadAllText("log.txt"));
         }
 
+        [Fact]
+        public void ImportFailsAndLogsWhenTheLogCannotBeRead()
+        {
+            File.Delete("log.txt");
+            GetUIInput t = Input("localhost," + FreePort(), "All");
+            t.MachineName = "";
+
+            Assert.Equal(-1, new CImport().Import(t));
+            Assert.Contains("Failed to read the event log", File.ReadAllText("log.txt"));
+        }
+
+        [Fact]
+        public void ImportStopsWhenImpersonationFails()
+        {
+            // There is no advapi32 here, so impersonation always fails.
+            File.Delete("log.txt");
+            GetUIInput t = Input("localhost," + FreePort(), "All");
+            t.chkSQLAuth = false;
+
+            Assert.Equal(-1, new CImport().Import(t));
+            // No connection was tried under the program's own identity, so none failed.
+            Assert.False(File.Exists("log.txt"));
+        }
+
         private static int FreePort()
         {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
