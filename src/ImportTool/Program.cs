@@ -26,10 +26,9 @@ namespace ImportTool
             Application.SetCompatibleTextRenderingDefault(false);
 
             frmImport m = new frmImport();
-            EventHandler h = new EventHandler(m.frmImport_OnLoad);
-            m.Load += h;
+            m.Load += new EventHandler(m.frmImport_OnLoad);
 
-            Application.Run((Form)m);
+            Application.Run(m);
         }
  
         public bool CheckFavourites(string s, string type)
