@@ -108,21 +108,11 @@ namespace ImportTool
         /// </summary>
         private void AddWithChildren(ref ComboBox m, string type, XmlNode xnod, Int32 intLevel)
         {
-            string strSpaces = new string(' ', 2 * intLevel);
-
-            string strNodeValue = xnod.Value;
-            if (strNodeValue != null)
-                strNodeValue = " : " + strNodeValue;
-
             if (xnod.NodeType == XmlNodeType.Element)
             {
-
-                XmlNamedNodeMap attrCollection = xnod.Attributes;
-
                 if (xnod.HasChildNodes)
                 {
                     XmlNode xnodWorking = xnod.FirstChild;
-                    Int32 i = 0;
 
                     while (xnodWorking != null)
                     {
@@ -139,7 +129,6 @@ namespace ImportTool
                                 // PopulateCombo then returns false, and the items added so far
                                 // stay in the combo.
                                 m.Items.Add(xnod.Attributes.GetNamedItem("name").Value.ToString());
-                                i++;
                             }
                         }
 
@@ -165,7 +154,6 @@ namespace ImportTool
                 XmlDocument xmldocTemp = new XmlDocument();
                 
                 string sLine;
-                bool blFile = File.Exists(Application.StartupPath.ToString() + FilePath);
 
                 //read the original file into a single string, trimming each line
                 StreamReader sr = new StreamReader(Application.StartupPath.ToString() + FilePath);
@@ -258,17 +246,8 @@ namespace ImportTool
         //check if the machine has already been added
         private bool CheckChildren(string s, string type, XmlNode xnod, Int32 intLevel)
         {
-            string strSpaces = new string(' ', 2 * intLevel);
-
-            string strNodeValue = xnod.Value;
-            if (strNodeValue != null)
-                strNodeValue = " : " + strNodeValue;
-
             if (xnod.NodeType == XmlNodeType.Element)
             {
-
-                XmlNamedNodeMap attrCollection = xnod.Attributes;
-
                 if (xnod.HasChildNodes)
                 {
                     XmlNode xnodWorking = xnod.FirstChild;
@@ -373,7 +352,6 @@ namespace ImportTool
 
                 string fieldnames = "";
                 string insertFieldnames = "";
-                string updatestatement = "";
                 string tmpStr = "";
                 bool newTable = true;
                 int tableExists = 0;
@@ -483,14 +461,12 @@ namespace ImportTool
                               tmpStr = tmpStr + "[" + c.ColumnName + "] DATETIME";
 
                          fieldnames = fieldnames + "[" + c.ColumnName + "]";
-                         updatestatement = updatestatement + "SET [" + c.ColumnName + "] = ?";
 
                          p++;
                          if (p < m)
                          {
                               tmpStr = tmpStr + ",";
                               fieldnames = fieldnames + ",";
-                              updatestatement = updatestatement + ",";
                          }
                          else
                               tmpStr = tmpStr + ")";
@@ -517,8 +493,6 @@ namespace ImportTool
 
                 }
                
-                int rows = 0;
-                
                 // There is one INSERT per row and no transaction. If a row fails, the rows before
                 // it stay in the table and the method returns -1.
                 foreach (DataRow r in dt.Rows)
@@ -564,8 +538,6 @@ namespace ImportTool
                     }
                 }
              
-               Int32 i4 = dt.Rows.Count;
-
                i.Undo();
                sqlConn.Close();
                return 1;
