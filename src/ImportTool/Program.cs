@@ -311,7 +311,7 @@ namespace ImportTool
                     return 0;
                 }
                 
-                string SQLselect = "";
+                string connectionString = "";
                 ImpersonateUser i = new ImpersonateUser();
                 SqlConnectionStringBuilder csb = new SqlConnectionStringBuilder();
                 csb.DataSource = t.ServerName ?? "";
@@ -340,13 +340,13 @@ namespace ImportTool
 
                     // Integrated security authenticates as the impersonated Windows user.
                     csb.IntegratedSecurity = true;
-                    SQLselect = csb.ConnectionString;
+                    connectionString = csb.ConnectionString;
                 }
                 else
                 {
                    csb.UserID = t.UserName ?? "";
                    csb.Password = t.Password ?? "";
-                   SQLselect = csb.ConnectionString;
+                   connectionString = csb.ConnectionString;
                 }
  
 
@@ -356,11 +356,11 @@ namespace ImportTool
                 bool newTable = true;
                 int tableExists = 0;
 
-                SqlConnection sqlConn = new SqlConnection(SQLselect);
+                SqlConnection sqlConn = new SqlConnection(connectionString);
                 // sysobjects is matched by name alone, so an object of any type with this name
                 // counts as existing.
-                SqlCommand sqlCmdExists = new SqlCommand("IF EXISTS (SELECT 1 FROM sysobjects WHERE name = @name) BEGIN SELECT 1 END ELSE BEGIN SELECT 0 END", sqlConn);
-                sqlCmdExists.Parameters.AddWithValue("@name", t.TableName ?? "");
+                SqlCommand sqlCmd = new SqlCommand("IF EXISTS (SELECT 1 FROM sysobjects WHERE name = @name) BEGIN SELECT 1 END ELSE BEGIN SELECT 0 END", sqlConn);
+                sqlCmd.Parameters.AddWithValue("@name", t.TableName ?? "");
                 
                 try
                 {
@@ -370,7 +370,7 @@ namespace ImportTool
 
                     }
                     // Both branches select an int literal, so the scalar unboxes directly to int.
-                    tableExists = (int)sqlCmdExists.ExecuteScalar();
+                    tableExists = (int)sqlCmd.ExecuteScalar();
                 }
                 catch (SqlException ex)
                 {
@@ -477,8 +477,8 @@ namespace ImportTool
                     // have every column named in fieldnames.
                     if (newTable)
                     {
-                         sqlCmdExists = new SqlCommand(tmpStr, sqlConn);
-                         sqlCmdExists.ExecuteNonQuery();
+                         sqlCmd = new SqlCommand(tmpStr, sqlConn);
+                         sqlCmd.ExecuteNonQuery();
                     }
 
 
@@ -502,8 +502,8 @@ namespace ImportTool
 
                     int p = 0;
                     insertFieldnames = "";
-                    sqlCmdExists = new SqlCommand();
-                    sqlCmdExists.Connection = sqlConn;
+                    sqlCmd = new SqlCommand();
+                    sqlCmd.Connection = sqlConn;
 
                     foreach (DataColumn c in dt.Columns)
                     {
@@ -517,16 +517,16 @@ namespace ImportTool
                         // Every value is passed as text, including EntryDate, so the server has to
                         // convert that string into the DATETIME column. A DBNull cell becomes an
                         // empty string.
-                        sqlCmdExists.Parameters.AddWithValue("@p" + p, r[c].ToString());
+                        sqlCmd.Parameters.AddWithValue("@p" + p, r[c].ToString());
                         p++;
                     }
                     tmpStr = tmpStr + insertFieldnames + ")";
 
-                    sqlCmdExists.CommandText = tmpStr;
+                    sqlCmd.CommandText = tmpStr;
 
                     try
                     {
-                        sqlCmdExists.ExecuteNonQuery();
+                        sqlCmd.ExecuteNonQuery();
                     }
                     catch (SqlException ex)
                     {
